@@ -37,7 +37,7 @@ namespace SendGridManager.Commons
             if (!this.InternalApiKey)  Api = $"ApiEmailClient";
             // Sets the variable for the whole process, so other code reading it sees this key.
             Environment.SetEnvironmentVariable(Api, this.ApiKey);
-            return Task.FromResult<SendGridClient>(new SendGridClient(Environment.GetEnvironmentVariable(Api)));
+            return Task.FromResult<SendGridClient>(new SendGridClient(Environment.GetEnvironmentVariable(Api), Environment.GetEnvironmentVariable("ApiEmailHost")));
         }
 
 

@@ -297,7 +297,7 @@ namespace SendGridManager.Implementations
                 var response = await client.SendEmailAsync(msg);
 
                 var toParsed = string.Join(",", strTo);
-                var ccParsed = sanititeCcs.Any() ? string.Join(",", strToCc) : string.Empty;
+                var ccParsed = sanititeCcs.Any() ? string.Join(",", sanititeCcs) : string.Empty;
 
                 return (response.IsSuccessStatusCode
                     , response.IsSuccessStatusCode ? $"Emails sent successfully: {toParsed}, emails copy: {ccParsed} " : $"Emails not sent successfully {toParsed}, emails copy: {ccParsed}");
@@ -365,7 +365,7 @@ namespace SendGridManager.Implementations
                 var response = await client.SendEmailAsync(msg);
 
                 var toParsed = string.Join(",", toList);
-                var ccParsed = sanititeCcs.Any() ? string.Join(",", toListCc) : string.Empty;
+                var ccParsed = sanititeCcs.Any() ? string.Join(",", sanititeCcs) : string.Empty;
 
                 return (response.IsSuccessStatusCode
                     , response.IsSuccessStatusCode ? $"Emails sent successfully: {toParsed}, emails copy: {ccParsed} " : $"Emails not sent successfully {toParsed}, emails copy: {ccParsed}");
