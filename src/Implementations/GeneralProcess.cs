@@ -202,9 +202,10 @@ namespace SendGridManager.Implementations
                     return (false, $"Fields Validation is Required: {displayNameFrom}, {strTo}, {strSubject}, {strMessage}");
 
                 var from = await configureEmail.From(strFrom, displayNameFrom);
-                // FirstOrDefault gives null for an empty array. The message is still created,
-                // because the loop below adds each non-blank entry as its own recipient.
-                var to = new EmailAddress(strTo.FirstOrDefault(), string.Empty);
+                // FirstOrDefault gives the first non-blank entry, or null when there is none. The
+                // message is still created, because the loop below adds each non-blank entry as its
+                // own recipient.
+                var to = new EmailAddress(strTo.FirstOrDefault(x => !string.IsNullOrWhiteSpace(x)), string.Empty);
 
                 var msg = MailHelper.CreateSingleEmail(from, to, strSubject, strMessage, string.Empty);
                 // Entries that are null, empty or whitespace are skipped rather than failing the
@@ -246,7 +247,7 @@ namespace SendGridManager.Implementations
 
                 var from = await configureEmail.From(strFrom, displayNameFrom);
 
-                var to = new EmailAddress(strTo.FirstOrDefault(), string.Empty);
+                var to = new EmailAddress(strTo.FirstOrDefault(x => !string.IsNullOrWhiteSpace(x)), string.Empty);
                 // With useHtml false the HTML part is string.Empty, and only the plain-text body
                 // carries strMessage. With true the same text goes in both parts.
                 var htmlMessage = useHtml ? strMessage : string.Empty;
@@ -330,7 +331,7 @@ namespace SendGridManager.Implementations
                     return (false, $"Fields Validation is Required: {displayNameFrom}, {toList}, {strSubject}, {strMessage}");
 
                 var from = await configureEmail.From(strFrom, displayNameFrom);
-                var to = new EmailAddress(toList.FirstOrDefault(), string.Empty);
+                var to = new EmailAddress(toList.FirstOrDefault(x => !string.IsNullOrWhiteSpace(x)), string.Empty);
 
                 var htmlMessage = useHtml ? strMessage : string.Empty;
                 var msg = MailHelper.CreateSingleEmail(from, to, strSubject, strMessage, htmlMessage);
@@ -436,7 +437,7 @@ namespace SendGridManager.Implementations
                 var from = await configureEmail.From(strFrom, displayNameFrom);
                 // As in the other List forms, an empty list gives a null first address. The loop
                 // then adds the non-blank entries.
-                var to = new EmailAddress(toList.FirstOrDefault(), string.Empty);
+                var to = new EmailAddress(toList.FirstOrDefault(x => !string.IsNullOrWhiteSpace(x)), string.Empty);
 
                 var htmlMessage = useHtml ? strMessage : string.Empty;
 
@@ -496,7 +497,7 @@ namespace SendGridManager.Implementations
                     return (false, $"Fields Validation is Required: {displayNameFrom}, {strTo}, {strSubject}, {strMessage}");
 
                 var from = await configureEmail.From(strFrom, displayNameFrom);
-                var to = new EmailAddress(strTo.FirstOrDefault(), string.Empty);
+                var to = new EmailAddress(strTo.FirstOrDefault(x => !string.IsNullOrWhiteSpace(x)), string.Empty);
 
                 var htmlMessage = useHtml ? strMessage : string.Empty;
 
@@ -613,7 +614,7 @@ namespace SendGridManager.Implementations
                     return (false, $"Fields Validation is Required: {displayNameFrom}, {strTo}, {strSubject}, {strMessage}");
 
                 var from = await configureEmail.From(strFrom, displayNameFrom);
-                var to = new EmailAddress(strTo.FirstOrDefault(), string.Empty);
+                var to = new EmailAddress(strTo.FirstOrDefault(x => !string.IsNullOrWhiteSpace(x)), string.Empty);
 
                 var htmlMessage = useHtml ? strMessage : string.Empty;
 
@@ -703,7 +704,7 @@ namespace SendGridManager.Implementations
                 var from = await configureEmail.From(strFrom, displayNameFrom);
                 // An empty list gives a null first address here too. The loop below supplies the
                 // real recipients.
-                var to = new EmailAddress(toList.FirstOrDefault(), string.Empty);
+                var to = new EmailAddress(toList.FirstOrDefault(x => !string.IsNullOrWhiteSpace(x)), string.Empty);
 
                 var msg = MailHelper.CreateSingleEmail(from, to, strSubject, strMessage, string.Empty);
                 foreach (var customTo in toList)
@@ -742,7 +743,7 @@ namespace SendGridManager.Implementations
                     return (false, $"Fields Validation is Required: {displayNameFrom}, {toList}, {strSubject}, {strMessage}");
 
                 var from = await configureEmail.From(strFrom, displayNameFrom);
-                var to = new EmailAddress(toList.FirstOrDefault(), string.Empty);
+                var to = new EmailAddress(toList.FirstOrDefault(x => !string.IsNullOrWhiteSpace(x)), string.Empty);
 
                 var htmlMessage = useHtml ? strMessage : string.Empty;
 
@@ -802,7 +803,7 @@ namespace SendGridManager.Implementations
                     return (false, $"Fields Validation is Required: {displayNameFrom}, {toList}, {strSubject}, {strMessage}");
 
                 var from = await configureEmail.From(strFrom, displayNameFrom);
-                var to = new EmailAddress(toList.FirstOrDefault(), string.Empty);
+                var to = new EmailAddress(toList.FirstOrDefault(x => !string.IsNullOrWhiteSpace(x)), string.Empty);
 
                 var htmlMessage = useHtml ? strMessage : string.Empty;
 

@@ -120,6 +120,8 @@ namespace SendGridApi
 
                 var addresses = tos.Concat(Items(Get(personalizations[i], "cc"))).Concat(Items(Get(personalizations[i], "bcc")))
                     .Select(address => (Text(Get(address, "email")) ?? string.Empty).ToLowerInvariant());
+                if (addresses.Any(string.IsNullOrWhiteSpace))
+                    return ("Does not contain a valid address.", $"personalizations.{i}");
                 if (addresses.GroupBy(address => address).Any(group => group.Count() > 1))
                     return ("Each email address in the personalization block should be unique between to, cc, and bcc.", $"personalizations.{i}");
             }

@@ -63,6 +63,12 @@ namespace SendGridManager.Tests
 
             Assert.Equal(expected, await Process().SendMail("Me", new List<string> { A, " ", B }, "Subject", "Body"));
             Assert.Equal(new[] { A, B }, Emails(service.Last(), "to"));
+
+            Assert.True((await Process().SendMail("Me", new[] { " ", A }, "Subject", "Body")).wasSend);
+            Assert.Equal(new[] { A }, Emails(service.Last(), "to"));
+
+            Assert.True((await Process().SendMail("Me", new List<string> { "", A }, "Subject", "Body")).wasSend);
+            Assert.Equal(new[] { A }, Emails(service.Last(), "to"));
         }
 
         [Fact]
