@@ -1,5 +1,6 @@
 using SendGrid.Helpers.Mail;
 using SendGridManager.Commons;
+using SendGridManager.Consts;
 using SendGridManager.Interfaces;
 using System;
 using System.Collections.Generic;
@@ -261,8 +262,8 @@ namespace SendGridManager.Implementations
                 // only when requested, and nothing is added for normal priority.
                 if (highPriority)
                 {
-                    msg.AddHeader("Priority", "Urgent");
-                    msg.AddHeader("Importance", "High");
+                    msg.AddHeader(HeaderConst.HeaderKeyPriority, HeaderConst.HeaderValuePriority);
+                    msg.AddHeader(HeaderConst.HeaderKeyImportance, HeaderConst.HeaderValueImportance);
                 }
 
                 // A null list means no attachments. Blank paths and paths that do not exist are
@@ -341,8 +342,8 @@ namespace SendGridManager.Implementations
 
                 if (highPriority)
                 {
-                    msg.AddHeader("Priority", "Urgent");
-                    msg.AddHeader("Importance", "High");
+                    msg.AddHeader(HeaderConst.HeaderKeyPriority, HeaderConst.HeaderValuePriority);
+                    msg.AddHeader(HeaderConst.HeaderKeyImportance, HeaderConst.HeaderValueImportance);
                 }
 
                 if (attachFileList != null)
@@ -448,8 +449,8 @@ namespace SendGridManager.Implementations
 
                 if (highPriority)
                 {
-                    msg.AddHeader("Priority", "Urgent");
-                    msg.AddHeader("Importance", "High");
+                    msg.AddHeader(HeaderConst.HeaderKeyPriority, HeaderConst.HeaderValuePriority);
+                    msg.AddHeader(HeaderConst.HeaderKeyImportance, HeaderConst.HeaderValueImportance);
                 }
 
                 if (AttachFileList != null)
@@ -508,8 +509,8 @@ namespace SendGridManager.Implementations
 
                 if (highPriority)
                 {
-                    msg.AddHeader("Priority", "Urgent");
-                    msg.AddHeader("Importance", "High");
+                    msg.AddHeader(HeaderConst.HeaderKeyPriority, HeaderConst.HeaderValuePriority);
+                    msg.AddHeader(HeaderConst.HeaderKeyImportance, HeaderConst.HeaderValueImportance);
                 }
 
                 if (AttachFileList != null)
@@ -565,8 +566,8 @@ namespace SendGridManager.Implementations
 
                 if (highPriority)
                 {
-                    msg.AddHeader("Priority", "Urgent");
-                    msg.AddHeader("Importance", "High");
+                    msg.AddHeader(HeaderConst.HeaderKeyPriority, HeaderConst.HeaderValuePriority);
+                    msg.AddHeader(HeaderConst.HeaderKeyImportance, HeaderConst.HeaderValueImportance);
                 }
 
                 // The attachment rules are the same as elsewhere: null list, blank paths and
@@ -625,8 +626,8 @@ namespace SendGridManager.Implementations
 
                 if (highPriority)
                 {
-                    msg.AddHeader("Priority", "Urgent");
-                    msg.AddHeader("Importance", "High");
+                    msg.AddHeader(HeaderConst.HeaderKeyPriority, HeaderConst.HeaderValuePriority);
+                    msg.AddHeader(HeaderConst.HeaderKeyImportance, HeaderConst.HeaderValueImportance);
                 }
 
                 var response = await client.SendEmailAsync(msg);
@@ -668,8 +669,8 @@ namespace SendGridManager.Implementations
 
                 if (highPriority)
                 {
-                    msg.AddHeader("Priority", "Urgent");
-                    msg.AddHeader("Importance", "High");
+                    msg.AddHeader(HeaderConst.HeaderKeyPriority, HeaderConst.HeaderValuePriority);
+                    msg.AddHeader(HeaderConst.HeaderKeyImportance, HeaderConst.HeaderValueImportance);
                 }
 
                 var response = await client.SendEmailAsync(msg);
@@ -754,8 +755,8 @@ namespace SendGridManager.Implementations
 
                 if (highPriority)
                 {
-                    msg.AddHeader("Priority", "Urgent");
-                    msg.AddHeader("Importance", "High");
+                    msg.AddHeader(HeaderConst.HeaderKeyPriority, HeaderConst.HeaderValuePriority);
+                    msg.AddHeader(HeaderConst.HeaderKeyImportance, HeaderConst.HeaderValueImportance);
                 }
 
                 if (AttachFileList != null)
@@ -814,8 +815,8 @@ namespace SendGridManager.Implementations
 
                 if (highPriority)
                 {
-                    msg.AddHeader("Priority", "Urgent");
-                    msg.AddHeader("Importance", "High");
+                    msg.AddHeader(HeaderConst.HeaderKeyPriority, HeaderConst.HeaderValuePriority);
+                    msg.AddHeader(HeaderConst.HeaderKeyImportance, HeaderConst.HeaderValueImportance);
                 }
 
                 var response = await client.SendEmailAsync(msg);
